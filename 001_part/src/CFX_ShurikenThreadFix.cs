@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections;
+
+public class CFX_ShurikenThreadFix : MonoBehaviour {
+	
+	ParticleSystem[] systems;
+	
+	void OnEnable()
+	{
+		systems = GetComponentsInChildren<ParticleSystem>();
+		
+		foreach(ParticleSystem ps in systems)
+			ps.enableEmission = false;
+		
+		StartCoroutine("WaitFrame");
+	}
+	
+	IEnumerator WaitFrame ()
+	{
+		// Emission stays off for exactly one frame, then every system under this object restarts
+		// with its children.
+		yield return null;
+		
+		foreach(ParticleSystem ps in systems)
+		{
+			ps.enableEmission = true;
+			ps.Play(true);
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class RainFollow : MonoBehaviour 
+{
+	Transform temp;
+	public GameObject target;
+	// Use this for initialization
+	void Start () 
+	{
+		// Cache the target's transform for reading each frame.
+		temp = target.transform;
+	}
+
+	// Update is called once per frame
+	void Update () 
+	{
+		// Keeps this object 100 units above the target, copying its x and z.
+		transform.position = new Vector3(temp.position.x, temp.position.y + 100, temp.position.z);
+	}
+}
