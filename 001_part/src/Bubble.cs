@@ -16,7 +16,7 @@ public class Bubble : MonoBehaviour {
 		Transform hitBub = null;
 		AudioStore.Play ("hit");
 
-		if(GameManager.use.status != GameStatus.Play){
+		if(GameManager.use.status != GameStatus.Playing){
 			Destroy (gameObject);
 			return;
 		}
