@@ -111,6 +111,8 @@ namespace UnityEngine
 		/// <summary>The texts GUI drew in the last frame.</summary>
 		public static List<string> Drawn() { return drawn.Select(d => d.text).ToList(); }
 		public static List<Texture> DrawnImages() { return drawn.Where(d => d.image != null).Select(d => d.image).ToList(); }
+		/// <summary>Where GUI drew each item of the last frame (GUI space), in drawing order.</summary>
+		public static List<Rect> DrawnRects() { return drawn.Select(d => d.rect).ToList(); }
 		/// <summary>The names of the clips a source played (null: PlayClipAtPoint).</summary>
 		public static List<string> Played(AudioSource source) { return sounds.Where(s => s.source == source).Select(s => s.clip.name).ToList(); }
 		public static bool Quit() { return Application.quit; }
