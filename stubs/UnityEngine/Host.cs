@@ -38,6 +38,7 @@ namespace UnityEngine
 			Application.pendingLoad = null;
 			Application.quit = false;
 			Application.loadedLevelName = level;
+			if (Directory.Exists(Application.persistentDataPath ?? "")) Directory.Delete(Application.persistentDataPath, true);
 			Application.persistentDataPath = Directory.CreateTempSubdirectory("unity-stand-in").FullName;
 			AudioListener.pause = false;
 			Cursor.visible = true;

@@ -242,7 +242,6 @@ namespace UnityEngine
 				if (awoken && gameObject.activeInHierarchy) Call(value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return on && gameObject.activeInHierarchy; } }
 
 		internal void Wake()
 		{
@@ -334,7 +333,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() { foreach (var co in Host.coroutines) if (co.owner == this) co.done = true; }
 		public void Invoke(string methodName, float time) { Host.invokes.Add((this, methodName, Time.now + time)); }
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -22,9 +22,8 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool useGravity = true;
 		public RigidbodyConstraints constraints;
-		internal bool sleeping;
 
-		public void AddForce(Vector3 force) { velocity += force; sleeping = false; }
+		public void AddForce(Vector3 force) { velocity += force; }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 
 		/// <summary>Pushes away from the centre (lowered by upwardsModifier), less with distance, none past the radius.</summary>
@@ -35,7 +34,7 @@ namespace UnityEngine
 			AddForce((d + Vector3.up * upwardsModifier).normalized * explosionForce * (1 - d.magnitude / explosionRadius));
 		}
 
-		public void Sleep() { sleeping = true; }
+		public void Sleep() { }
 	}
 
 	public struct ContactPoint
