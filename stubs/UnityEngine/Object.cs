@@ -59,7 +59,6 @@ namespace UnityEngine
 
 		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
-			if (!(original is GameObject) && !(original is Component)) return original;
 			var src = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			var copy = src.CopyTree(null, map);

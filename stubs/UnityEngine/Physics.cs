@@ -63,7 +63,7 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
-		static Collider[] Live() { return Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToArray(); }
+		static Collider[] Live() { return Host.Live().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToArray(); }
 
 		/// <summary>The nearest enabled collider on the mask that the ray enters.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
