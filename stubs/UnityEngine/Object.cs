@@ -115,7 +115,6 @@ namespace UnityEngine
 			bool was = activeInHierarchy;
 			self = value;
 			if (!was && activeInHierarchy) Activate();
-			if (was && !activeInHierarchy) foreach (var b in GetComponentsInChildren<Behaviour>(true)) if (b.enabled) b.Call("OnDisable");
 		}
 
 		/// <summary>Awake (once) and OnEnable for every behaviour of this active tree.</summary>
@@ -238,7 +237,7 @@ namespace UnityEngine
 			{
 				if (on == value) return;
 				on = value;
-				if (awoken && gameObject.activeInHierarchy) Call(value ? "OnEnable" : "OnDisable");
+				if (value && awoken && gameObject.activeInHierarchy) Call("OnEnable");
 			}
 		}
 
