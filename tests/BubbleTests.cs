@@ -101,6 +101,7 @@ public class BubbleTests : SceneTest
 		var rb = shot.GetComponent<Rigidbody>();
 		Assert.True(shot.transform.parent == null && !rb.isKinematic && shot.GetComponent<Collider>().enabled);
 		Assert.True((rb.velocity - aim * 30).magnitude < 1e-3f);
+		Assert.Equal(RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ, rb.constraints);	// free in x and y
 		Assert.Equal(gm.arrowObj.transform, gm.arrowBub.transform.parent);
 		Assert.Equal(new[] { "shoot" }, Host.Played(audio.GetComponent<AudioSource>()));
 	}
@@ -133,8 +134,30 @@ public class BubbleTests : SceneTest
 		Assert.Equal(-5, gm.badShot);
 		Assert.All(Enumerable.Range(1, 6), i => Assert.True(Shown("Sprite_bottom/Hit_" + i)));
 		Host.Run(0.8f);
-		Assert.Equal(5, Object.FindObjectsOfType(typeof(Rigidbody)).Count(b => !((Rigidbody)b).isKinematic));
+		var incoming = Object.FindObjectsOfType(typeof(Rigidbody)).Cast<Rigidbody>().Where(b => !b.isKinematic);
+		Assert.Equal(5, incoming.Count());
+		Assert.All(incoming, b => Assert.Equal(RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ, b.constraints));
 		Assert.Contains("fromout", Host.Played(audio.GetComponent<AudioSource>()));
+	}
+
+	[Fact]
+	public void FourthManagerTouchDestroysTheShotAsAMissWithoutLandingIt()
+	{
+		Ready();
+		Board((12, 13, Loaded % BubbleScene.Colours + 1));
+		Host.Run(0.25f);
+		var shot = gm.arrowBub;
+		Host.MouseDown(430, 400);
+		Host.MouseUp(430, 400);
+		Host.Frame();
+		shot.GetComponent<Bubble>().hits = 3;
+		var self = shot.GetComponent<Collider>();
+		var b = gm.itemTable[12][13].GetComponent<Collider>();
+		shot.SendMessage("OnCollisionEnter", Host.Collision(b.gameObject, Vector3.zero, Host.Contact(shot.transform.position, self, gm.topCol), Host.Contact(b.transform.position, self, b)));
+		Host.Run(0.1f);
+		Assert.True(shot == null);
+		Assert.Equal("12,12 12,13", Occupied());
+		Assert.Equal(1, gm.badShot);
 	}
 
 	[Theory, InlineData("reset"), InlineData("touch"), InlineData("anchor left")]

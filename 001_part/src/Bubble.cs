@@ -34,6 +34,8 @@ public class Bubble : MonoBehaviour {
 				GameManager.use.PlusBadShot ();
 			}
 			GameManager.use.topCol.isTrigger = false;
+			if (hits > 3)
+				return;
 		}
 
 		float dist = float.MaxValue;

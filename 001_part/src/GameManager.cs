@@ -164,7 +164,7 @@ public class GameManager : MonoBehaviour {
 		if (downed) {
 			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(ray, out hit, Mathf.Infinity, (int)hitLayer) && arrowObj.transform.childCount == 2) {
-				if (Mathf.Abs(hit.point.x - arrowObj.transform.position.z) > 0.1f)
+				if (Mathf.Abs(hit.point.x - arrowObj.transform.position.x) > 0.1f)
 					arrowObj.transform.up = (hit.point - arrowObj.transform.position).normalized;
 			}
 		}
@@ -367,8 +367,8 @@ public class GameManager : MonoBehaviour {
 		arrowBub.AddComponent<Rigidbody>();
 		arrowBub.GetComponent<Rigidbody>().useGravity = false;
 		arrowBub.GetComponent<Rigidbody>().isKinematic = true;
-		// Freezing Y and Z position leaves only x free under physics.
-		arrowBub.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ;
+		// Freezing Z position keeps the shot moving in the board's x-y plane.
+		arrowBub.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
 		// The preview colour picked on the last call is used now, and a new preview is rolled
 		// afterwards.
 		int t = nextBall;
@@ -422,7 +422,7 @@ public class GameManager : MonoBehaviour {
 			go.AddComponent<Bubble>();
 			go.AddComponent<Rigidbody>();
 			go.GetComponent<Rigidbody>().useGravity = false;
-			go.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezePositionZ;
+			go.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
 			var t = Random.Range(1, bubbleTexs.Length);
 			go.GetComponent<Renderer>().material.mainTexture = bubbleTexs[t];
 			go.name = "shoot_s_s_" + t;
