@@ -160,8 +160,10 @@ public class BrickTests : SceneTest
 		var cols = new string[10];
 		cols[col] = new string('1', bricks);
 		Scene(Q()); Board(cols);
+		Over(0);
 		bm.AddRow();
 		Host.Frame();
+		bm.GrabItem();
 		Assert.True(Find("_GameOver").activeSelf);
 		Assert.Null(bm.levelState);
 		Assert.Empty(GameObject.FindGameObjectsWithTag("brick"));
@@ -184,6 +186,19 @@ public class BrickTests : SceneTest
 		Assert.Contains("levelclear2", Played());
 		Assert.Empty(GameObject.FindGameObjectsWithTag("lastWall"));
 		Assert.Equal("LEVEL 2", Text("_NextLevel/txt_level"));
+	}
+
+	[Fact]
+	public void ChainClearPastThePointKeepsGrabOffWhileTheNextStageBuilds()
+	{
+		Scene(Q(500), Q()); Board("11", "12", "2", "2", "2", "31");
+		Drop(5, 0);
+		Host.Run(6.5f);
+		Assert.Equal(0, bm.score);	// the next stage's intro
+		Assert.False(bm.canTouch);
+		bm.GrabItem();
+		Host.Run(2.5f);
+		Assert.True(bm.canTouch);
 	}
 
 	[Fact]
@@ -217,6 +232,17 @@ public class BrickTests : SceneTest
 		bm.GrabItem();
 		Over(5);
 		Assert.Equal(moves ? 0 : -10, bm.character.position.x);
+	}
+
+	[Fact]
+	public void GrabLiftsOnlyTheUnbrokenRunOfItsColumn()
+	{
+		// Column 2's cell 0 joins its end brick only through column 3.
+		Scene(Q()); Board("", "", "121", "111");
+		Over(2);
+		bm.GrabItem();
+		Assert.Single(bm.hitItems);
+		Assert.Equal(new[] { 1, 2, 0 }, bm.levelState[2].Take(3));
 	}
 
 	[Fact]

@@ -125,10 +125,10 @@ public class BrickMatch : MonoBehaviour {
 		Debug.Log (hitItem.name + ":" + GetConnected(hitItem).Count);
 
 		hitState = levelState [GetRow (hitItem)] [GetCol (hitItem)];
-		// Only same-coloured bricks in the same column are parented to hitItem, so the whole run
-		// moves as one object until PushItem detaches them.
+		// Only the unbroken run of same-coloured bricks above it in its column is parented to
+		// hitItem, so the whole run moves as one object until PushItem detaches them.
 		foreach (Transform tr in GetConnected(hitItem)) {
-			if (tr != hitItem && GetRow(hitItem) == GetRow(tr))
+			if (tr != hitItem && GetRow(hitItem) == GetRow(tr) && Enumerable.Range (GetCol (tr), GetCol (hitItem) - GetCol (tr)).All (ii => levelState [GetRow (hitItem)] [ii] == hitState))
 				tr.parent = hitItem;
 		}
 		hitItems.Clear ();
@@ -371,7 +371,7 @@ public class BrickMatch : MonoBehaviour {
 	}
 
 	public void GrabItem(){
-		if (!colWall)
+		if (!colWall || !canTouch || !enabled)
 			return;
 
 		int r = int.Parse (colWall.name.Split ('_') [2]);
@@ -496,8 +496,10 @@ public class BrickMatch : MonoBehaviour {
 		// Every brick that settled in MoveDownItems is added to movedBricks and checked in turn,
 		// letting falls set off further clears.
 		movedBricks.Remove(brick);
+		// The chained call ends the chain, so only it gives touch back and checks the level.
 		if (movedBricks.Count > 0) {
 			yield return StartCoroutine (RemoveConnected (movedBricks [0]));
+			yield break;
 		}
 
 		canTouch = true;
