@@ -9,7 +9,7 @@ public class AircraftTests : SceneTest
 		Pause.isPaused = false; ProgressBar.lowFuel = false; HealthSystem.lowFuel = false;
 	}
 
-	// A fuel bar whose drain is rpm / 40,000,000 of the bar per frame at full time scale.
+	// A fuel bar whose drain is rpm / 40,000,000 of the bar per 0.02-second frame at full time scale.
 	static UISlider Bar(float rpm)
 	{
 		Engine.CurrentRPM = rpm;
@@ -33,6 +33,15 @@ public class AircraftTests : SceneTest
 		Assert.Equal(0f, bar.value);
 		Assert.True(Engine.engineIsStopped);
 		Assert.Equal(0f, bar.foregroundWidget.alpha);
+	}
+
+	[Fact]
+	public void A1_FuelDrainsBySecondsNotFrames()
+	{
+		var bar = Bar(2e5f);
+		Host.frameSeconds = 0.01f;
+		Host.Run(1f);
+		Assert.Equal(0.75f, bar.value, 3);
 	}
 
 	[Theory]
@@ -147,7 +156,7 @@ public class AircraftTests : SceneTest
 		Host.Frame();
 		pause.SendMessage("OnClick");
 		Assert.True(screen.activeSelf && Pause.isPaused && AudioListener.pause);
-		Assert.Equal(0.5f, Time.timeScale);
+		Assert.Equal(0f, Time.timeScale);
 		Host.Key(KeyCode.Escape); Host.Frame();
 		Assert.False(screen.activeSelf || Pause.isPaused || AudioListener.pause);
 		Assert.Equal(1f, Time.timeScale);
@@ -168,7 +177,7 @@ public class AircraftTests : SceneTest
 		Host.Frame();
 		Assert.True(pause == null);
 		Assert.Equal("Level3", Application.loadedLevelName);
-		Time.timeScale = 0.5f; AudioListener.pause = true;
+		Time.timeScale = 0; AudioListener.pause = true;
 		Host.Make<PAUSE_MENU>("Menu").SendMessage("OnClick");
 		Assert.False(AudioListener.pause);
 		Host.Frame();

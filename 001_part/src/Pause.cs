@@ -27,9 +27,8 @@ public class Pause : MonoBehaviour
             {
                 /// Shows the pause menu
                 pauseScreen.SetActive(true);
-                // Pausing runs the game at half speed rather than freezing it, and mutes all
-                // audio.
-                Time.timeScale = 0.5f;
+                // Pausing freezes the game and mutes all audio.
+                Time.timeScale = 0;
                 AudioListener.pause = true;
                 isPaused = true;
             }
@@ -58,7 +57,7 @@ public class Pause : MonoBehaviour
                 {
                     /// Shows the pause menu
                     pauseScreen.SetActive(true);
-                    Time.timeScale = 0.5f;
+                    Time.timeScale = 0;
                     AudioListener.pause = true;
                     isPaused = true;
                 }

@@ -26,14 +26,14 @@ public class ProgressBar : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        // Drain per frame is RPM / 2000 / deltaTime * 0.000001; at 2000 RPM and deltaTime 0.02
-        // that is 0.00005.
+        // Drain per frame is RPM / 2000 * deltaTime * 0.0025; at 2000 RPM and deltaTime 0.02
+        // that is 0.00005, 0.0025 a second at any frame rate.
         rate = Engine.CurrentRPM / 2000f;
 
-        number = (rate / Time.deltaTime) * 0.000001f;
+        number = rate * Time.deltaTime * 0.0025f;
 
 
-        // Fuel drains only at full speed, so the 0.5 pause scale also stops it.
+        // Fuel drains only at full speed, so a paused game keeps its fuel.
         if (Time.timeScale == 1)
         {
             progressbar.value -= number;

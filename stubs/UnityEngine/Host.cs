@@ -30,7 +30,7 @@ namespace UnityEngine
 		{
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); resources.Clear(); sounds.Clear(); drawn.Clear();
 			guiClick = null;
-			Time.now = 0; Time.frameCount = 0; Time.deltaTime = 0; Time.timeScale = 1;
+			Time.now = 0; Time.frameCount = 0; Time.deltaTime = 0; Time.timeScale = 1; frameSeconds = 0.02f;
 			ClearInput();
 			Input.mousePosition = Vector3.zero;
 			PlayerPrefs.prefs.Clear();
