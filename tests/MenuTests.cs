@@ -33,6 +33,7 @@ public class MenuTests : SceneTest
 		PlayerPrefs.SetInt("LEVEL2", 2);
 		PlayerPrefs.SetInt("TROPHY1", 1);
 		PlayerPrefs.SetInt("points", 40);
+		PlayerPrefs.SetInt("Pontos", 40);
 		var go = new GameObject("NewGame");
 		go.AddComponent<Renderer>();
 		go.AddComponent<AudioSource>();
@@ -43,7 +44,7 @@ public class MenuTests : SceneTest
 		Assert.Equal("Main", Application.loadedLevelName);
 		Host.Run(0.5f);
 
-		Assert.False(PlayerPrefs.HasKey("LEVEL2") || PlayerPrefs.HasKey("TROPHY1") || PlayerPrefs.HasKey("points"));
+		Assert.False(PlayerPrefs.HasKey("LEVEL2") || PlayerPrefs.HasKey("TROPHY1") || PlayerPrefs.HasKey("points") || PlayerPrefs.HasKey("Pontos"));
 		Assert.Equal(1, PlayerPrefs.GetInt("LEVEL1"));
 		Assert.Equal("LEVEL1", Application.loadedLevelName);
 	}
@@ -249,8 +250,9 @@ public class MenuTests : SceneTest
 		Host.Key(KeyCode.P); Host.Frame();
 		Assert.Equal((1f, 0), (Time.timeScale, Host.Drawn().Count));
 		Host.Key(KeyCode.P); Host.Frame();
-		pause.PosPlayer = new Vector3(1, 2, 3);
+		pause.transform.position = new Vector3(1, 2, 3);
 		Host.ClickGUI(70, 310); Host.Frame(); // Save
+		pause.transform.position = Vector3.zero;
 		Host.ClickGUI(70, 360); Host.Frame(); // Load
 		Assert.Equal(new Vector3(1, 2, 3), pause.transform.position);
 		Host.ClickGUI(70, 260); Host.Frame(); // Exit To Windows

@@ -28,8 +28,8 @@ public class MenuNewGame : MonoBehaviour {
 	}
 	public virtual void OnMouseUp()
 	{
-		// Clears unlocks, trophies, points and kills so a new game starts empty. Keys not listed
-		// here survive.
+		// Clears unlocks, trophies, points, score and kills so a new game starts empty. Keys not
+		// listed here survive.
 		PlayerPrefs.DeleteKey("LEVEL1");
 		PlayerPrefs.DeleteKey("LEVEL2");
 		PlayerPrefs.DeleteKey("LEVEL3");
@@ -39,6 +39,7 @@ public class MenuNewGame : MonoBehaviour {
 		PlayerPrefs.DeleteKey("TROPHY3");
 		PlayerPrefs.DeleteKey("TROPHY4");
 		PlayerPrefs.DeleteKey("points");
+		PlayerPrefs.DeleteKey("Pontos");
 		PlayerPrefs.DeleteKey("kills");
 		// The sound and the coroutine both only start here. The load follows 1.5 seconds later.
 		StartCoroutine(Loadlevel());

@@ -88,6 +88,7 @@ public class PauseMenu : MonoBehaviour {
 	}
 	public virtual void Savedata()
 	{
+		PosPlayer = transform.position;
 		PlayerPrefs.SetFloat("PlayerPosX", PosPlayer.x);
 		PlayerPrefs.SetFloat("PlayerPosY", PosPlayer.y);
 		PlayerPrefs.SetFloat("PlayerPosZ", PosPlayer.z);
