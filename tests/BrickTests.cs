@@ -189,16 +189,16 @@ public class BrickTests : SceneTest
 	}
 
 	[Fact]
-	public void ChainClearPastThePointKeepsGrabOffWhileTheNextStageBuilds()
+	public void GrabWaitsWhileBricksFall()
 	{
-		Scene(Q(500), Q()); Board("11", "12", "2", "2", "2", "31");
+		// Column 0's 1 at cell 0 joins the dropped 1 through column 1; its 2 falls into the gap.
+		Scene(Q()); Board("12", "111", "", "", "", "31");
 		Drop(5, 0);
-		Host.Run(6.5f);
-		Assert.Equal(0, bm.score);	// the next stage's intro
-		Assert.False(bm.canTouch);
+		Host.Frame();
 		bm.GrabItem();
-		Host.Run(2.5f);
-		Assert.True(bm.canTouch);
+		Host.Run(1);
+		Assert.Null(bm.hitItem);
+		Assert.Equal(new[] { 2, 0 }, bm.levelState[0].Take(2));
 	}
 
 	[Fact]
