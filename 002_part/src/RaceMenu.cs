@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 /// <summary>
 /// Shows each level's dialog once its saved LEVELn value equals n, as written by Level_unlocks, and

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class Timer : MonoBehaviour
@@ -68,7 +66,7 @@ public class Timer : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		GUI.Box(new Rect(350, 20, 120, 30), RuntimeServices.op_Addition("Timer: ", countDown));
+		GUI.Box(new Rect(350, 20, 120, 30), "Timer: " + countDown);
 	}
 
 	public virtual void Main()

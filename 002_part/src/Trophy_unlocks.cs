@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System.Collections;
 [Serializable]
@@ -75,7 +73,7 @@ public class Trophy_unlocks : MonoBehaviour
 			// This is set on the first GUI pass after Unlock. The first sound has already played
 			// by then, and later trigger entries stay silent.
 			playsound = false;
-			GUI.Box(new Rect(350, 90, 220, 30), RuntimeServices.op_Addition("UNLOCKED: ", trophyName));
+			GUI.Box(new Rect(350, 90, 220, 30), "UNLOCKED: " + trophyName);
 		}
 	}
 

@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 /// <summary>
 /// ExecuteInEditMode makes OnGUI draw in the editor as well.
@@ -43,7 +41,7 @@ public class ScoreBoardMenu : MonoBehaviour
 		// Nothing is drawn until a "points" key has been saved.
 		if (PlayerPrefs.HasKey("points"))
 		{
-			GUI.Label(new Rect(posiX, posiY, 200, 30), RuntimeServices.op_Addition("Total Points: ", PlayerPrefs.GetInt("points")), TotalScoreHUG);
+			GUI.Label(new Rect(posiX, posiY, 200, 30), "Total Points: " + PlayerPrefs.GetInt("points"), TotalScoreHUG);
 		}
 	}
 

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 /// <summary>
 /// Same rule as RaceMenu, for trophies. TROPHYn must equal n, as saved by Trophy_unlocks, to show
