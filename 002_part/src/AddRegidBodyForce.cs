@@ -22,7 +22,4 @@ public class AddRegidBodyForce : MonoBehaviour {
 	public virtual void Update()
 	{
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -13,9 +13,6 @@ public class ColPoints : MonoBehaviour {
 	{
 		PointsPos = new Vector2(5,155);
 	}
-	static ColPoints()
-	{
-	}
 	public virtual void Start()
 	{
 		// Reads the value NextLevel saved. A missing key gives 0, as after a new game.
@@ -34,8 +31,5 @@ public class ColPoints : MonoBehaviour {
 	public virtual void OnGUI()
 	{
 		GUI.Button(new Rect(PointsPos.x, PointsPos.y, 150, 30), "POINTS: " + points, PointsGUI);
-	}
-	public virtual void Main()
-	{
 	}
 }

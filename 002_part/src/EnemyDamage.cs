@@ -8,7 +8,7 @@ public class EnemyDamage : MonoBehaviour {
 	public EnemyDamage()
 	{
 		// default hitpoints
-		hitPoints = 100.000000f;
+		hitPoints = 100f;
 	}
 	public virtual void ApplyDamage2(float damage)
 	{
@@ -40,11 +40,7 @@ public class EnemyDamage : MonoBehaviour {
 		// instantiate dead object
 		if (deadReplacement)
 		{
-			Transform deadReplacementInstance;
-			deadReplacementInstance = Object.Instantiate(deadReplacement, transform.position, transform.rotation) as Transform;
+			Instantiate(deadReplacement, transform.position, transform.rotation);
 		}
-	}
-	public virtual void Main()
-	{
 	}
 }

@@ -8,7 +8,7 @@ public class ExplosionForce : MonoBehaviour {
 	public ExplosionForce()
 	{
 		radius = 5.0f;
-		power = 10.000000f;
+		power = 10f;
 		damage = 90;
 	}
 	/// <summary>
@@ -18,11 +18,9 @@ public class ExplosionForce : MonoBehaviour {
 	 {
 		Vector3 explosionPos = transform.position;
 		Collider[] colliders = Physics.OverlapSphere (explosionPos, radius);
-		var hitColliders = colliders;
-		var colliderCount = hitColliders.Length;
-		for (var index=0; index<colliderCount; index++)
+		for (var index=0; index<colliders.Length; index++)
 		{
-			var nearbyObject = hitColliders[index];
+			var nearbyObject = colliders[index];
 			if (!nearbyObject)
 			{
 				continue;
@@ -32,8 +30,5 @@ public class ExplosionForce : MonoBehaviour {
 			if (nearbyObject.GetComponent<Rigidbody>())
 			nearbyObject.GetComponent<Rigidbody>().AddExplosionForce (power, explosionPos, radius, 3.0f);
 		}
-	}
-	public virtual void Main()
-	{
 	}
 }

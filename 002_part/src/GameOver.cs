@@ -33,7 +33,4 @@ public class GameOver : MonoBehaviour {
 		yield return new WaitForSeconds(5);
 		Application.LoadLevel("MainMenu");
 	}
-	public virtual void Main()
-	{
-	}
 }

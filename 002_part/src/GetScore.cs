@@ -12,9 +12,6 @@ public class GetScore : MonoBehaviour {
 		scorePos = new Vector2(5,95);
 		scoreOnHit = 5;
 	}
-	static GetScore()
-	{
-	}
 	public virtual void Start()
 	{
 		// A missing key gives 0.
@@ -35,8 +32,5 @@ public class GetScore : MonoBehaviour {
 	public virtual void OnGUI()
 	{
 		GUI.Box(new Rect(scorePos.x, scorePos.y, 150, 30), "Pontos: " + score, ScoreGUI);
-	}
-	public virtual void Main()
-	{
 	}
 }

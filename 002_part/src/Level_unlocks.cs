@@ -19,7 +19,7 @@ public class Level_unlocks : MonoBehaviour
 		{
 			PlayerPrefs.SetInt("Pontos", GetScore.score);
 			PlayerPrefs.SetInt(levelName, levelNumber);
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 	}
 
@@ -31,11 +31,7 @@ public class Level_unlocks : MonoBehaviour
 	{
 		if (PlayerPrefs.HasKey(levelName))
 		{
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -9,9 +9,6 @@ public class MenuBack : MonoBehaviour {
 	public Texture textureHover;
 	public GameObject mainMenuActivation;
 	public GameObject thismenuActivation;
-	public MenuBack()
-	{
-	}
 	public virtual void OnMouseEnter()
 	{
 		GetComponent<Renderer>().material.mainTexture = textureHover;
@@ -38,8 +35,5 @@ public class MenuBack : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		thismenuActivation.SetActive(false);
 		mainMenuActivation.SetActive(true);
-	}
-	public virtual void Main()
-	{
 	}
 }

@@ -53,7 +53,4 @@ public class MenuNewGame : MonoBehaviour {
 		PlayerPrefs.SetInt("LEVEL1", 1);
 		Application.LoadLevel(LoadThe);
 	}
-	public virtual void Main()
-	{
-	}
 }

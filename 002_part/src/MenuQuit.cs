@@ -6,9 +6,6 @@ public class MenuQuit : MonoBehaviour {
 	public AudioClip ButtonConfirm;
 	public Texture normaltexture;
 	public Texture hovertexture;
-	public MenuQuit()
-	{
-	}
 	public virtual void OnMouseEnter()
 	{
 		GetComponent<Renderer>().material.mainTexture = hovertexture;
@@ -23,8 +20,5 @@ public class MenuQuit : MonoBehaviour {
 		this.GetComponent<AudioSource>().PlayOneShot(ButtonConfirm);
 		// There is no delay, so the confirm sound may be cut off. Quit is ignored in the editor.
 		Application.Quit();
-	}
-	public virtual void Main()
-	{
 	}
 }

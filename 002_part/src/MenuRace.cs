@@ -11,9 +11,6 @@ public class MenuRace : MonoBehaviour {
 	public Texture hovertexture;
 	public GameObject racemenuActivation;
 	public GameObject mainMenuActivation;
-	public MenuRace()
-	{
-	}
 	/// <summary>
 	/// Forces the start state, with the main menu shown and the race menu hidden, whatever the
 	/// scene saved.
@@ -43,8 +40,5 @@ public class MenuRace : MonoBehaviour {
 		mainMenuActivation.SetActive(false);
 		racemenuActivation.SetActive(true);
 		GetComponent<Renderer>().material.mainTexture = normaltexture;
-	}
-	public virtual void Main()
-	{
 	}
 }

@@ -13,9 +13,6 @@ public class MenuScoreBoard : MonoBehaviour {
 	public Texture hovertexture;
 	public GameObject scoreBoardActivation;
 	public GameObject mainMenuActivation;
-	public MenuScoreBoard()
-	{
-	}
 	/// <summary>
 	/// Only the scoreboard is hidden. The main menu's start state is left as it is.
 	/// </summary>
@@ -41,8 +38,5 @@ public class MenuScoreBoard : MonoBehaviour {
 		mainMenuActivation.SetActive(false);
 		scoreBoardActivation.SetActive(true);
 		GetComponent<Renderer>().material.mainTexture = normaltexture;
-	}
-	public virtual void Main()
-	{
 	}
 }

@@ -11,9 +11,6 @@ public class MenuTrophies : MonoBehaviour {
 	public Texture hovertexture;
 	public GameObject menuTropiesActivation;
 	public GameObject mainMenuActivation;
-	public MenuTrophies()
-	{
-	}
 	/// <summary>
 	/// Only the trophies panel is hidden. The main menu's start state is left as it is.
 	/// </summary>
@@ -41,8 +38,5 @@ public class MenuTrophies : MonoBehaviour {
 		mainMenuActivation.SetActive(false);
 		menuTropiesActivation.SetActive(true);
 		GetComponent<Renderer>().material.mainTexture = normaltexture;
-	}
-	public virtual void Main()
-	{
 	}
 }

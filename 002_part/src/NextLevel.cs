@@ -47,7 +47,4 @@ public class NextLevel : MonoBehaviour {
 		if (menuShow)
 		GUI.Box(new Rect(250, 250, 100, 30), "LOADING...");
 	}
-	public virtual void Main()
-	{
-	}
 }

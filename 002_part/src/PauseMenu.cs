@@ -103,7 +103,4 @@ public class PauseMenu : MonoBehaviour {
 		PosPlayer.z = PlayerPrefs.GetFloat("PlayerPosZ");
 		return PosPlayer;
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -40,7 +40,4 @@ public class Playlevel : MonoBehaviour {
 		yield return new WaitForSeconds(1);
 		Application.LoadLevel (playlevel);
 	}
-	public virtual void Main()
-	{
-	}
 }

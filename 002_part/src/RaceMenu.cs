@@ -91,8 +91,4 @@ public class RaceMenu : MonoBehaviour
 			level3lock.gameObject.SetActive(true);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

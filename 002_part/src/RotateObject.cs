@@ -16,7 +16,4 @@ public class RotateObject : MonoBehaviour {
 		// seconds.
 		transform.Rotate(0, 0, speedRotation * Time.deltaTime);
 	}
-	public virtual void Main()
-	{
-	}
 }

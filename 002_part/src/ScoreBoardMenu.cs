@@ -44,8 +44,4 @@ public class ScoreBoardMenu : MonoBehaviour
 			GUI.Label(new Rect(posiX, posiY, 200, 30), "Total Points: " + PlayerPrefs.GetInt("points"), TotalScoreHUG);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -35,7 +35,4 @@ public class SleepRigidBodys : MonoBehaviour {
 			gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 		}
 	}
-	public virtual void Main()
-	{
-	}
 }

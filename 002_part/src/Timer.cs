@@ -33,7 +33,7 @@ public class Timer : MonoBehaviour
 	{
 		if (PlayerPrefs.HasKey(levelName))
 		{
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 	}
 
@@ -57,19 +57,15 @@ public class Timer : MonoBehaviour
 		if (countDown <= 0)
 		{
 			print("unlock");
-			UnityEngine.Object.Instantiate(dropObj, transform.position, Quaternion.identity);
+			Instantiate(dropObj, transform.position, Quaternion.identity);
 			GetComponent<AudioSource>().PlayOneShot(GateOpen);
 		}
 		// The delay lets GateOpen begin; destroying the object stops its AudioSource.
-		UnityEngine.Object.Destroy(gameObject, 0.5f);
+		Destroy(gameObject, 0.5f);
 	}
 
 	public virtual void OnGUI()
 	{
 		GUI.Box(new Rect(350, 20, 120, 30), "Timer: " + countDown);
-	}
-
-	public virtual void Main()
-	{
 	}
 }

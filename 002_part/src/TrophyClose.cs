@@ -43,8 +43,4 @@ public class TrophyClose : MonoBehaviour
 		OpenBtn.gameObject.SetActive(true);
 		CloseBtn.gameObject.SetActive(false);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -48,7 +48,7 @@ public class Trophy_unlocks : MonoBehaviour
 	{
 		if (PlayerPrefs.HasKey(trophyName))
 		{
-			UnityEngine.Object.Destroy(gameObject);
+			Destroy(gameObject);
 		}
 		else
 		{
@@ -63,7 +63,7 @@ public class Trophy_unlocks : MonoBehaviour
 			GetComponent<AudioSource>().PlayOneShot(trophySound);
 		}
 		yield return new WaitForSeconds(waitBeforeDestroy);
-		UnityEngine.Object.Destroy(gameObject);
+		Destroy(gameObject);
 	}
 
 	public virtual void OnGUI()
@@ -75,9 +75,5 @@ public class Trophy_unlocks : MonoBehaviour
 			playsound = false;
 			GUI.Box(new Rect(350, 90, 220, 30), "UNLOCKED: " + trophyName);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -6,9 +6,6 @@ public class WeaponSelection : MonoBehaviour {
 	public string[] NumberOfWeapons;
 	public GameObject Gun0;
 	public GameObject Gun1;
-	public WeaponSelection()
-	{
-	}
 	/// <summary>
 	/// Both guns start hidden. Currentgun is reset to 0, so the first Update shows Gun0.
 	/// </summary>
@@ -50,8 +47,5 @@ public class WeaponSelection : MonoBehaviour {
 		if (Currentgun == 3)
 		{
 		}
-	}
-	public virtual void Main()
-	{
 	}
 }

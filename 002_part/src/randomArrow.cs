@@ -3,9 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class randomArrow : MonoBehaviour {
 	public Texture2D pointer;
-	public randomArrow()
-	{
-	}
 	public virtual void Awake()
 	{
 		// Hides the system cursor. OnGUI draws pointer instead, 32 by 32, with its top-left corner
@@ -19,8 +16,5 @@ public class randomArrow : MonoBehaviour {
 	{
 		Vector2 mousePosition = Event.current.mousePosition;
 		GUI.Label (new Rect (mousePosition.x, mousePosition.y, 32, 32), pointer);
-	}
-	public virtual void Main()
-	{
 	}
 }

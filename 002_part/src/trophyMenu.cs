@@ -89,8 +89,4 @@ public class trophyMenu : MonoBehaviour
 			trophy3lock.gameObject.SetActive(true);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

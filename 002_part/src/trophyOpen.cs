@@ -49,8 +49,4 @@ public class trophyOpen : MonoBehaviour
 		CloseBtn.gameObject.SetActive(true);
 		OpenBtn.gameObject.SetActive(false);
 	}
-
-	public virtual void Main()
-	{
-	}
 }
