@@ -48,7 +48,7 @@ public class BrickMatch : MonoBehaviour {
 	public Transform character;
 	public Transform rayObj;
 	Collider colWall;
-	int r2;
+	int characterRow;
 	void Start () {
 		use = this;
 		enabled = false;
@@ -79,7 +79,7 @@ public class BrickMatch : MonoBehaviour {
 			colWall = hit.collider;
 			int r = int.Parse (colWall.name.Split ('_') [2]);
 
-			if (!CanGo (r2, r)) {
+			if (!CanGo (characterRow, r)) {
 				colWall = null;
 				return;
 			}
@@ -91,7 +91,7 @@ public class BrickMatch : MonoBehaviour {
 			colWall.GetComponent<Renderer> ().enabled = true;
 
 			character.position = new Vector3 (colWall.transform.position.x, -11.8f, 0.5f);
-			r2 = r;
+			characterRow = r;
 
 			if (hitItem && colWall) {
 				hitItem.position = new Vector3 (colWall.transform.position.x, -12f, 0f);
@@ -147,9 +147,8 @@ public class BrickMatch : MonoBehaviour {
 		AudioStore.Play ("up");
 		hitItem.DetachChildren ();
 		// Index r is the column picked by the wall under the pointer; c becomes its lowest empty
-		// cell, and the lifted bricks fill c upward in hitItems order. If no cell below 16... wait
-		// lvlH is 32 after MakeStage, so the scan covers all 32 cells and c stays 0 only when cell
-		// 0 is empty.
+		// cell among all lvlH cells (0 if none is empty), and the lifted bricks fill c upward in
+		// hitItems order.
 		hitItem = null;
 
 		int r = int.Parse (colWall.name.Split ('_') [2]);
@@ -283,7 +282,7 @@ public class BrickMatch : MonoBehaviour {
 
 				levelState [xx] [yy] = rnd;
 
-				GameObject go = Instantiate (brickPrefab, new Vector3 (px + 2 * xx, py - yy, 0), Quaternion.identity) as GameObject;
+				GameObject go = Instantiate (brickPrefab, new Vector3 (px + 2 * xx, py - yy, 0), Quaternion.identity);
 				go.name = "item_" + xx + "_" + yy + "_" + rnd;
 				go.GetComponent<Renderer> ().material.mainTexture = Resources.Load ("Texture/brick/" + levelState [xx] [yy]) as Texture2D;
 				itemTable [xx] [yy] = go.transform;
@@ -313,32 +312,32 @@ public class BrickMatch : MonoBehaviour {
 	/// equal to to, only that one column is checked.
 	/// </summary>
 	public bool CanGo(int from, int to){
-		int ddr = to;
-		if (GetRowSpace (ddr) < 3) {
+		int row = to;
+		if (GetRowSpace (row) < 3) {
 			return false;
 		}
 			
-		if (GetRowSpace (ddr) < hitItems.Count + 1)
+		if (GetRowSpace (row) < hitItems.Count + 1)
 			return false;
 
 			// Walks one column at a time toward to; the loop stops before checking to itself,
 			// which was checked above.
-			ddr = from;
+			row = from;
 		do {
-			if (GetRowSpace (ddr) < 3) {
+			if (GetRowSpace (row) < 3) {
 				return false;
 			}
 
-			if (GetRowSpace (ddr) < hitItems.Count + 1)
+			if (GetRowSpace (row) < hitItems.Count + 1)
 				return false;
 
-			if (ddr < to) {
-				ddr++;
-			} else if (ddr > to) {
-				ddr--;
+			if (row < to) {
+				row++;
+			} else if (row > to) {
+				row--;
 			}
 
-		} while(ddr != to);
+		} while(row != to);
 
 		return true;
 	}
@@ -376,7 +375,7 @@ public class BrickMatch : MonoBehaviour {
 
 		int r = int.Parse (colWall.name.Split ('_') [2]);
 
-		if (!CanGo (r2,r)) {
+		if (!CanGo (characterRow,r)) {
 			colWall = null;
 			return;
 		}
@@ -426,7 +425,7 @@ public class BrickMatch : MonoBehaviour {
 			for (j = lvlH - 1; j > 0; j--) {
 				if (itemTable [i] [j - 1]) {
 					itemTable [i] [j - 1].transform.position += Vector3.down;
-					if (j > 14 || (i == r2 && !CanGo(r2,r2)) ) { // gameover
+					if (j > 14 || (i == characterRow && !CanGo(characterRow,characterRow)) ) { // gameover
 						ClearStage ();
 						enabled = false;
 						transform.Find ("_GameOver").gameObject.SetActive (true);
@@ -457,7 +456,7 @@ public class BrickMatch : MonoBehaviour {
 
 			levelState [i] [j] = rnd;
 
-			go = Instantiate (brickPrefab, new Vector3 (px + 2 * i, py - j, 0), Quaternion.identity) as GameObject;
+			go = Instantiate (brickPrefab, new Vector3 (px + 2 * i, py - j, 0), Quaternion.identity);
 			go.name = "item_" + i + "_" + j + "_" + rnd;
 			go.GetComponent<Renderer> ().material.mainTexture = Resources.Load ("Texture/brick/" + levelState [i] [j]) as Texture2D;
 			itemTable [i] [j] = go.transform;
@@ -535,8 +534,7 @@ public class BrickMatch : MonoBehaviour {
 			for (int j = 15; j > lastCol; j--) {
 
 				AudioStore.Play ("levelblock");
-				GameObject go;
-				go = Instantiate (wallPrefab, new Vector3 (-1, py - j, 0), Quaternion.identity) as GameObject;
+				Instantiate (wallPrefab, new Vector3 (-1, py - j, 0), Quaternion.identity);
 				ShowUp_Score (500);
 				yield return new WaitForSeconds (.2f);
 			}

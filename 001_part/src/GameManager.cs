@@ -163,7 +163,7 @@ public class GameManager : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) downed = true;
 		if (downed) {
 			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			if (Physics.Raycast(ray, out hit, Mathf.Infinity, (int)hitLayer) && arrowObj.transform.childCount == 2) {
+			if (Physics.Raycast(ray, out hit, Mathf.Infinity, hitLayer) && arrowObj.transform.childCount == 2) {
 				if (Mathf.Abs(hit.point.x - arrowObj.transform.position.x) > 0.1f)
 					arrowObj.transform.up = (hit.point - arrowObj.transform.position).normalized;
 			}
@@ -171,7 +171,7 @@ public class GameManager : MonoBehaviour {
 		if (Input.GetMouseButtonUp(0)) {
 			downed = false;
 			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			if (Physics.Raycast(ray, out hit, Mathf.Infinity, (int)hitLayer)) {
+			if (Physics.Raycast(ray, out hit, Mathf.Infinity, hitLayer)) {
 				// The bubble is detached and made dynamic before the next one is created, because
 				// InstantiateBub overwrites arrowBub.
 				arrowBub.transform.parent = null;
@@ -231,7 +231,7 @@ public class GameManager : MonoBehaviour {
 				pos -= Vector3.right * 0.5f * (12 - j);
 
 				// instantiate game object
-				var go = Instantiate(bubblePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				var go = Instantiate(bubblePrefab, Vector3.zero, Quaternion.identity);
 				go.transform.localPosition = pos;
 				go.transform.parent = bubGroup.transform;
 				// Index 0 is kept for the anchor texture, so random colours start at 1.
@@ -361,7 +361,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void InstantiateBub() {
-		arrowBub = Instantiate(bubblePrefab, arrowObj.transform.position, arrowObj.transform.rotation) as GameObject;
+		arrowBub = Instantiate(bubblePrefab, arrowObj.transform.position, arrowObj.transform.rotation);
 		arrowBub.GetComponent<Collider>().enabled = false;
 		arrowBub.AddComponent<Bubble>();
 		arrowBub.AddComponent<Rigidbody>();
@@ -418,7 +418,7 @@ public class GameManager : MonoBehaviour {
 				posList.Add(pos);
 			}
 
-			var go = Instantiate(bubblePrefab, pos, Quaternion.identity) as GameObject;
+			var go = Instantiate(bubblePrefab, pos, Quaternion.identity);
 			go.AddComponent<Bubble>();
 			go.AddComponent<Rigidbody>();
 			go.GetComponent<Rigidbody>().useGravity = false;

@@ -2,19 +2,19 @@ using UnityEngine;
 
 public class RainFollow : MonoBehaviour 
 {
-	Transform temp;
+	Transform targetTransform;
 	public GameObject target;
 	// Use this for initialization
 	void Start () 
 	{
 		// Cache the target's transform for reading each frame.
-		temp = target.transform;
+		targetTransform = target.transform;
 	}
 
 	// Update is called once per frame
 	void Update () 
 	{
 		// Keeps this object 100 units above the target, copying its x and z.
-		transform.position = new Vector3(temp.position.x, temp.position.y + 100, temp.position.z);
+		transform.position = new Vector3(targetTransform.position.x, targetTransform.position.y + 100, targetTransform.position.z);
 	}
 }
